@@ -1,0 +1,7 @@
+namespace MediaFuntasiaLog
+{
+    public class csGlobalProperty
+    {
+        public static string LogPath = "";
+    }
+}
