@@ -122,6 +122,17 @@ internal sealed class Install : IDisposable
     public void Dispose()
     {
         listener.Close();
-        Directory.Delete(Dir, true);
+        // a stand-in that the program started may still be writing there
+        for (int i = 0; Directory.Exists(Dir); i++)
+        {
+            try
+            {
+                Directory.Delete(Dir, true);
+            }
+            catch (IOException) when (i < 50)
+            {
+                Thread.Sleep(100);
+            }
+        }
     }
 }

@@ -42,6 +42,7 @@ public class JobTests
             Assert.Contains("Version check : false", install.Run("start"));
             Assert.Contains("sitename=" + install.Site + "\r\n", File.ReadAllText(install.InstallFile("MediaFuntasiaInstall.ini")));
             Assert.Contains("/MediaFuntasia/Update/filever.dat", install.Requested);
+            Assert.Equal(Ended, install.Started().Trim());
         }
     }
 
