@@ -16,10 +16,7 @@ namespace MediaFuntasiaLog
             {
                 Directory.CreateDirectory(csGlobalProperty.LogPath);
 
-                if (File.Exists(get_LogFile(iLogNo)) == false)
-                {
-                    File.Create(get_LogFile(iLogNo)).Close();
-                }
+                File.AppendAllText(get_LogFile(iLogNo), "");
             }
             catch (Exception)
             {
