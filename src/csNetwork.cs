@@ -57,7 +57,9 @@ namespace MediaFuntasiaUpdate
             HttpWebRequest req;
             HttpWebResponse resp = null;
             Stream respStr = Stream.Null;
+            bool bComplete = false;
 
+            User_Download_ErrStr = "";
             try
             {
                 double dStatus = 0;
@@ -101,7 +103,6 @@ namespace MediaFuntasiaUpdate
                                     if (iSelectButton != -1)
                                     {
                                         int bytesSize;
-                                        bool bComplete = false;
 
                                         do
                                         {
@@ -116,7 +117,8 @@ namespace MediaFuntasiaUpdate
                                             }
                                             else
                                             {
-                                                bComplete = true;
+                                                // a connection closed early ends the stream short of its length
+                                                bComplete = (dStatus == fileSize);
                                                 break;
                                             }
 
@@ -149,6 +151,7 @@ namespace MediaFuntasiaUpdate
                         else
                         {
                             bDone = true;
+                            bComplete = true;
                         }
                     }
                 }
@@ -165,9 +168,8 @@ namespace MediaFuntasiaUpdate
                 resp.Close();
             }
             bDone = true;
-            User_Download_ErrStr = "";
 
-            return bDone;
+            return bComplete && (User_Download_ErrStr == "");
             
         }
 
@@ -184,6 +186,7 @@ namespace MediaFuntasiaUpdate
             catch (Exception ex)
             {
                 size = 0;
+                User_Download_ErrStr = ex.Message;
             }
             return size;
         }

@@ -153,11 +153,11 @@ namespace MediaFuntasiaUpdate
 
                 // File Download
                 sURL = csInfo.ServerSite + "/update.dat";
-                csNetwork.download(sURL, tfile, null, null);
+                bool bUpdate = csNetwork.download(sURL, tfile, null, null);
 
                 // INI File Dowload
                 sURL = csInfo.ServerSite + "/filedate.ini";
-                csNetwork.download(sURL, tfile1, null, null);
+                bool bDate = csNetwork.download(sURL, tfile1, null, null);
 
 
                 if (File.Exists(Application.StartupPath + "\\filedate_old.ini") == true)
@@ -165,7 +165,7 @@ namespace MediaFuntasiaUpdate
                     csSecurity.ini_Sec_Dec();
                 }
 
-                returnCheck = true;
+                returnCheck = bUpdate && bDate;
             }
             catch (Exception ex)
             {

@@ -38,8 +38,9 @@ namespace MediaFuntasiaUpdate
                 {
                     lblStatus.Text = sName;
                     csNetwork.bDone = false;
+                    bool bDown = false;
 
-                    Thread downThread = new Thread(() => csNetwork.download(csInfo.ServerSite + "/" + sName, csInfo.DownPath + "\\" + sName, picProgress, null));
+                    Thread downThread = new Thread(() => bDown = csNetwork.download(csInfo.ServerSite + "/" + sName, csInfo.DownPath + "\\" + sName, picProgress, null));
                     downThread.Start();
 
                     while (csNetwork.bDone == false)
@@ -47,9 +48,10 @@ namespace MediaFuntasiaUpdate
                         Application.DoEvents();
                         Thread.Sleep(10);
                     }
+                    downThread.Join();
 
                     string sSize = csINI.get_infoSizeini("filesize", sName, sDateIni);
-                    bSuccess = (csNetwork.iSelectButton != -1) && ((sSize == "") || (new FileInfo(csInfo.DownPath + "\\" + sName).Length.ToString() == sSize));
+                    bSuccess = bDown && (csNetwork.iSelectButton != -1) && ((sSize == "") || (new FileInfo(csInfo.DownPath + "\\" + sName).Length.ToString() == sSize));
                     csLog.writeLog(1, "Download " + sName, bSuccess.ToString());
 
                     downFiles.Add(sName);

@@ -18,6 +18,8 @@ internal sealed class Install : IDisposable
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "mfu-" + Guid.NewGuid().ToString("N"));
     public readonly string Site;
     public readonly Dictionary<string, byte[]> Served = new Dictionary<string, byte[]>();
+    // served paths whose connection closes one byte short of the length given
+    public readonly List<string> Cut = new List<string>();
     public readonly List<string> Requested = new List<string>();
     private readonly HttpListener listener = new HttpListener();
 
@@ -71,7 +73,7 @@ internal sealed class Install : IDisposable
         if (Served.TryGetValue(context.Request.Url.AbsolutePath, out body))
         {
             context.Response.ContentLength64 = body.Length;
-            context.Response.OutputStream.Write(body, 0, body.Length);
+            context.Response.OutputStream.Write(body, 0, body.Length - (Cut.Contains(context.Request.Url.AbsolutePath) ? 1 : 0));
         }
         else
         {

@@ -152,6 +152,18 @@ public class JobTests
             Assert.Equal(oldDates, File.ReadAllBytes(install.InstallFile("filedate_old.ini")));
             Assert.Contains("filever=1.0\r\n", File.ReadAllText(install.InstallFile("MediaFuntasiaInstall.ini")));
             Assert.Equal(Ended, install.Started().Trim());
+
+            // without a [filesize] entry: a file the server lacks, one cut short, then no update.dat
+            string failed = "Update : False" + Environment.NewLine;
+            install.Serve("Update/filedate.ini", "[filedate]\r\nmissing.txt=20261201\r\n");
+            Assert.EndsWith(failed, install.Run("start"));
+            install.Serve("Update/missing.txt", "whole");
+            install.Cut.Add("/MediaFuntasia/Update/missing.txt");
+            Assert.EndsWith(failed, install.Run("start"));
+            install.Served.Remove("/MediaFuntasia/Update/update.dat");
+            Assert.EndsWith(failed, install.Run("start"));
+            Assert.Contains("filever=1.0\r\n", File.ReadAllText(install.InstallFile("MediaFuntasiaInstall.ini")));
+            Assert.Equal(oldDates, File.ReadAllBytes(install.InstallFile("filedate_old.ini")));
         }
     }
 }
