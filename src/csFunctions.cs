@@ -7,7 +7,7 @@ namespace MediaFuntasiaUpdate
         /// <summary>
         /// Compares two dotted versions part by part (a missing part counts as 0): > 0 when sVerA is later, 0 when equal, < 0 when earlier
         /// </summary>
-        public static int VerStirng_Check(string sVerA, string sVerB)
+        public static int VerString_Check(string sVerA, string sVerB)
         {
             string[] partsA = sVerA.Trim().Split('.');
             string[] partsB = sVerB.Trim().Split('.');

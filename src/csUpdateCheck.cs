@@ -50,7 +50,7 @@ namespace MediaFuntasiaUpdate
                     InstalledVersion = "0.0";
                 }
 
-                if ((tempUpdateVersion != "") && (csFunctions.VerStirng_Check(tempUpdateVersion, InstalledVersion) > 0))
+                if ((tempUpdateVersion != "") && (csFunctions.VerString_Check(tempUpdateVersion, InstalledVersion) > 0))
                 {
                     returnCheck = true;
                 }

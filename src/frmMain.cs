@@ -34,7 +34,7 @@ namespace MediaFuntasiaUpdate
                 string sName = updateFiles[i];
 
                 // Only a file whose new date is later than the installed one is fetched
-                if (csFunctions.VerStirng_Check(csINI.get_DateIni("filedate", sName, sDateIni), csINI.get_DateIni("filedate", sName, sOldDateIni)) > 0)
+                if (csFunctions.VerString_Check(csINI.get_DateIni("filedate", sName, sDateIni), csINI.get_DateIni("filedate", sName, sOldDateIni)) > 0)
                 {
                     lblStatus.Text = sName;
                     csNetwork.bDone = false;

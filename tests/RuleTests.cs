@@ -6,11 +6,11 @@ using Xunit;
 public class RuleTests
 {
     [Fact]
-    public void VerStirng_Check_ComparesPartByPartAsNumbers()
+    public void VerString_Check_ComparesPartByPartAsNumbers()
     {
-        Assert.True(csFunctions.VerStirng_Check("1.10", "1.9") > 0);
-        Assert.True(csFunctions.VerStirng_Check("1.2", "1.2.1") < 0);
-        Assert.Equal(0, csFunctions.VerStirng_Check("1.0", "1"));
+        Assert.True(csFunctions.VerString_Check("1.10", "1.9") > 0);
+        Assert.True(csFunctions.VerString_Check("1.2", "1.2.1") < 0);
+        Assert.Equal(0, csFunctions.VerString_Check("1.0", "1"));
     }
 
     [Fact]
