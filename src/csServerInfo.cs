@@ -1,7 +1,6 @@
 namespace MediaFuntasiaUpdate
 {
     using Microsoft.VisualBasic;
-    using Microsoft.VisualBasic.CompilerServices;
     using MediaFuntasiaLog;
     using System;
     using System.IO;
@@ -12,9 +11,9 @@ namespace MediaFuntasiaUpdate
         public void Web_User_Detect()
         {
             string userinfo;
-            if (File.Exists(System.Windows.Forms.Application.StartupPath + "\\server.dat"))
+            if (File.Exists(Application.StartupPath + "\\server.dat"))
             {
-                userinfo = File.ReadAllText(System.Windows.Forms.Application.StartupPath + "\\server.dat").Trim();
+                userinfo = File.ReadAllText(Application.StartupPath + "\\server.dat").Trim();
                 userinfo = this.g_WS_Decrypt(userinfo);
                 csINI.SET_INI("userinfo", "sitename", userinfo);
             }
@@ -100,7 +99,7 @@ namespace MediaFuntasiaUpdate
                 keyCharIndex = 1;
                 while (keyCharIndex < (sPlainText.Length + 1))
                 {
-                    cipher = cipher + Conversions.ToString(keyHexes[keyCharIndex]);
+                    cipher = cipher + keyHexes[keyCharIndex];
                     keyCharIndex++;
                 }
                 padCount = 0x21 - cipher.Length;
@@ -115,7 +114,7 @@ namespace MediaFuntasiaUpdate
                 {
                     if (charHexes[hexIndex] != null)
                     {
-                        cipher = cipher + Conversions.ToString(charHexes[hexIndex]);
+                        cipher = cipher + charHexes[hexIndex];
                     }
                     hexIndex++;
                 }
@@ -133,7 +132,7 @@ namespace MediaFuntasiaUpdate
             int value = 0;
             for (int index = 0; index < 0xff; index++)
             {
-                if (Conversion.Hex(index).ToString() == sHex)
+                if (Conversion.Hex(index) == sHex)
                 {
                     value = index;
                     break;

@@ -71,17 +71,6 @@ namespace Microsoft.VisualBasic
     }
 }
 
-namespace Microsoft.VisualBasic.CompilerServices
-{
-    public static class Conversions
-    {
-        public static string ToString(object Value)
-        {
-            return Value == null ? null : Value.ToString();
-        }
-    }
-}
-
 namespace Microsoft.VisualBasic.Devices
 {
     public class Network
