@@ -1,7 +1,6 @@
 using System;
 using Microsoft.VisualBasic;
 using System.Windows.Forms;
-using System.Management;
 using System.IO;
 
 namespace MediaFuntasiaUpdate
@@ -17,7 +16,6 @@ namespace MediaFuntasiaUpdate
         /// </summary>
         public static void ini_Sec_Dec()
         {
-            csProcess objProcess = new csProcess();
             if (File.Exists(Application.StartupPath + "\\filedate_old.ini") == true)
             {
                 string strTempPath = Application.StartupPath + "\\TEMPFILE.$$$";
@@ -37,8 +35,8 @@ namespace MediaFuntasiaUpdate
                     {
                         foreach (char Ch in strEncBuf.ToCharArray())
                         {
-                            char _BackCR = (char)((byte)((byte)Ch ^ (byte)LOCK_CODE));
-                            FileSystem.FilePut(1, _BackCR, -1);
+                            char decChar = (char)(byte)(Ch ^ LOCK_CODE);
+                            FileSystem.FilePut(1, decChar, -1);
                         }
                     }// if (strHead.Substring(0, ID.Length) == ID)
 
@@ -65,7 +63,6 @@ namespace MediaFuntasiaUpdate
         /// </summary>
         public static void ini_Sec_Enc()
         {
-            csProcess objProcess = new csProcess();
             bool blEncry = false;
             if (File.Exists(Application.StartupPath + "\\filedate_old.ini") == true)
             {
@@ -97,8 +94,8 @@ namespace MediaFuntasiaUpdate
                         }
                         for (int i = 0; i < strEncBuf.Length; i++)
                         {
-                            char _shift = (char)((byte)((byte)strEncBuf[i] ^ (byte)LOCK_CODE));
-                            FileSystem.FilePut(1, _shift, -1);
+                            char encChar = (char)(byte)(strEncBuf[i] ^ LOCK_CODE);
+                            FileSystem.FilePut(1, encChar, -1);
                         }
                     } // END if (!(strEncBuf[0].ToString().ToLowerInvariant() == "l" && strEncBuf[1].ToString().ToLowerInvariant() == "g" && strEncBuf[2].ToString().ToLowerInvariant() == "m" && strEncBuf[3].ToString().ToLowerInvariant() == "f" && strEncBuf[4].ToString().ToLowerInvariant() == "t"))
 
