@@ -13,12 +13,12 @@ namespace MediaFuntasiaUpdate
         [DllImport("kernel32")]
         public static extern int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, StringBuilder lpReturnedString, int nSize, string lpFileName);
 
-        public static string get_DateIni(string sKey, string sValue, string sFilePath)
+        public static string get_DateIni(string sSection, string sKey, string sFilePath)
         {
             int count;
             StringBuilder strBuilder = new StringBuilder(128);
 
-            count = GetPrivateProfileString(sKey, sValue, "", strBuilder, 128, sFilePath);
+            count = GetPrivateProfileString(sSection, sKey, "", strBuilder, 128, sFilePath);
 
             string tmpStr = strBuilder.ToString().Substring(0, count);
 
@@ -33,14 +33,14 @@ namespace MediaFuntasiaUpdate
                     if ((tmpStr == "") || (tmpStr == "0"))
                     {
                         bool vcheck = false;
-                        string installVer;
+                        string installDate;
                         csRegistry cr = new csRegistry();
-                        installVer = cr.GET_Registry("HKEY_USERS\\.DEFAULT\\Software\\GALRALIO\\SELSALIO Media FUNtasia\\Parameters\\Filedate", "value", ref vcheck);
-                        if (installVer == "")
+                        installDate = cr.GET_Registry("HKEY_USERS\\.DEFAULT\\Software\\GALRALIO\\SELSALIO Media FUNtasia\\Parameters\\Filedate", "value", ref vcheck);
+                        if (installDate == "")
                         {
-                            installVer = getINI("userinfo", "filedate");
+                            installDate = getINI("userinfo", "filedate");
                         }
-                        return installVer;
+                        return installDate;
                     }
                 }
             }
@@ -48,24 +48,24 @@ namespace MediaFuntasiaUpdate
             return "";
         }
 
-        public static string getINI(string sKey, string sValue)
+        public static string getINI(string sSection, string sKey)
         {
             int count;
             StringBuilder strBuilder = new StringBuilder(128);
 
-            count = GetPrivateProfileString(sKey, sValue, "", strBuilder, 128, Application.StartupPath + "\\MediaFuntasiaInstall.ini");
+            count = GetPrivateProfileString(sSection, sKey, "", strBuilder, 128, Application.StartupPath + "\\MediaFuntasiaInstall.ini");
 
             string tmpStr = strBuilder.ToString().Substring(0, count);
 
             return tmpStr;
         }
 
-        public static string get_infoSizeini(string sKey, string sValue, string sFilePath)
+        public static string get_infoSizeini(string sSection, string sKey, string sFilePath)
         {
             int count;
             StringBuilder strBuilder = new StringBuilder(128);
 
-            count = GetPrivateProfileString(sKey, sValue, "", strBuilder, 128, sFilePath);
+            count = GetPrivateProfileString(sSection, sKey, "", strBuilder, 128, sFilePath);
 
             string tmpStr = strBuilder.ToString().Substring(0, count);
 
