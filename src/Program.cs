@@ -10,21 +10,16 @@ namespace MediaFuntasiaUpdate
         [STAThread]
         private static void Main(string[] aryParameter)
         {
-            if ((aryParameter.Length >= 1) && !(aryParameter[0] != "start"))
+            if ((aryParameter.Length >= 1) && (aryParameter[0] == "start"))
             {
                 csGlobalProperty.LogPath = csInfo.UserApplicationDir + @"\Log\Update";
                 csLog.createLogFile(1);
-                Process[] processesByName = Process.GetProcessesByName("MediaFuntasiaUpdate");
-                int num = 0;
-                int length = processesByName.Length;
-                while (num < length)
+                foreach (Process process in Process.GetProcessesByName("MediaFuntasiaUpdate"))
                 {
-                    Process process = processesByName[num];
-                    if ((process.Id != Process.GetCurrentProcess().Id) && !(process.SessionId != Process.GetCurrentProcess().SessionId))
+                    if ((process.Id != Process.GetCurrentProcess().Id) && (process.SessionId == Process.GetCurrentProcess().SessionId))
                     {
                         return;
                     }
-                    num++;
                 }
                 csCommon common = new csCommon();
                 csInfo.SystemDir = Environment.SystemDirectory;
@@ -41,14 +36,14 @@ namespace MediaFuntasiaUpdate
                     csLog.writeLog(1, "Version check", "true");
                     try
                     {
-                        csProcess process2 = new csProcess();
-                        if (process2.Find_ProcessByName("MediaFuntasiaRename"))
+                        csProcess cProc = new csProcess();
+                        if (cProc.Find_ProcessByName("MediaFuntasiaRename"))
                         {
                             csLog.writeLog(1, "MediaFuntasiaRename", "runnig");
                             check.AppExit(false, false);
                             return;
                         }
-                        if (process2.Find_ProcessByName("Funtasia"))
+                        if (cProc.Find_ProcessByName("Funtasia"))
                         {
                             csLog.writeLog(1, "MediaFuntasia", "runnig");
                             check.AppExit(false, false);
