@@ -32,7 +32,7 @@ namespace MediaFuntasiaUpdate
                 csNetwork.download(sURL, Application.StartupPath + "\\filever.dat", null, null);
 
                 //Update version check
-                tempUpdateVersion = System.IO.File.ReadAllText(Application.StartupPath + "\\filever.dat").Trim();
+                tempUpdateVersion = File.ReadAllText(Application.StartupPath + "\\filever.dat").Trim();
                 csInfo.UpdateVersion = tempUpdateVersion;
 
                 bool vcheck = false;
@@ -134,30 +134,30 @@ namespace MediaFuntasiaUpdate
 
             try
             {
-                string tfile = Application.StartupPath + "\\update.dat";
-                string tfile1 = Application.StartupPath + "\\filedate.ini";
+                string sUpdateDat = Application.StartupPath + "\\update.dat";
+                string sDateIni = Application.StartupPath + "\\filedate.ini";
                 string sURL;
 
                 // Old File Deletion
-                if (File.Exists(tfile) == true)
+                if (File.Exists(sUpdateDat) == true)
                 {
-                    File.SetAttributes(tfile, FileAttributes.Normal);
-                    File.Delete(tfile);
+                    File.SetAttributes(sUpdateDat, FileAttributes.Normal);
+                    File.Delete(sUpdateDat);
                 }
 
-                if (File.Exists(tfile1))
+                if (File.Exists(sDateIni))
                 {
-                    File.SetAttributes(tfile1, FileAttributes.Normal);
-                    File.Delete(tfile1);
+                    File.SetAttributes(sDateIni, FileAttributes.Normal);
+                    File.Delete(sDateIni);
                 }
 
                 // File Download
                 sURL = csInfo.ServerSite + "/update.dat";
-                bool bUpdate = csNetwork.download(sURL, tfile, null, null);
+                bool bUpdate = csNetwork.download(sURL, sUpdateDat, null, null);
 
                 // INI File Dowload
                 sURL = csInfo.ServerSite + "/filedate.ini";
-                bool bDate = csNetwork.download(sURL, tfile1, null, null);
+                bool bDate = csNetwork.download(sURL, sDateIni, null, null);
 
 
                 if (File.Exists(Application.StartupPath + "\\filedate_old.ini") == true)
