@@ -87,7 +87,7 @@ namespace MediaFuntasiaUpdate
                         if (dFileSize > dStatus)
                         {
                             req = (HttpWebRequest)WebRequest.Create(sURL);
-                            req.AddRange((int)LocalFileSize);
+                            req.AddRange(LocalFileSize);
                             resp = (HttpWebResponse)req.GetResponse();
 
                             if (iSelectButton != -1)
@@ -108,10 +108,10 @@ namespace MediaFuntasiaUpdate
                                         {
                                             bytesSize = 0;
                                             byte[] downBuffer = new byte[7168];
-                                            bytesSize = respStr.Read(downBuffer, 0, downBuffer.Length);
+                                            bytesSize = respStr.Read(downBuffer, OFFSET, downBuffer.Length);
                                             if (bytesSize > 0)
                                             {
-                                                stream.Write(downBuffer, 0, bytesSize);
+                                                stream.Write(downBuffer, OFFSET, bytesSize);
                                                 dStatus += bytesSize;
                                                 stream.Flush();
                                             }
