@@ -80,7 +80,7 @@ namespace MediaFuntasiaUpdate
             {
                 retVal = WritePrivateProfileString(sSection, sKey, sValue, Application.StartupPath + "\\MediaFuntasiaInstall.ini");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 retVal = false;
             }

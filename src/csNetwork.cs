@@ -46,7 +46,7 @@ namespace MediaFuntasiaUpdate
                     csInfo.ConnectServer = false;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 csInfo.ConnectServer = false;
             }

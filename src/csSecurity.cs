@@ -42,7 +42,7 @@ namespace MediaFuntasiaUpdate
 
                     FileSystem.FileClose(1);
                 } // END try
-                catch (Exception ex)
+                catch (Exception)
                 {
                     FileSystem.FileClose(1);
                 }
@@ -108,7 +108,7 @@ namespace MediaFuntasiaUpdate
                         File.Move(strTempPath, Application.StartupPath + "\\filedate_old.ini");
                     }
                 } // END try
-                catch (Exception ex)
+                catch (Exception)
                 {
                     FileSystem.FileClose(1);
                 }

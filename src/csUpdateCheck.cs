@@ -167,7 +167,7 @@ namespace MediaFuntasiaUpdate
 
                 returnCheck = bUpdate && bDate;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 //Cannot download default file
             }
